@@ -288,6 +288,12 @@ namespace BlowfishLibrary
                 encr[5] = (byte)(encr[5] | encr[6 + (i * 2) + 1]);
                 i++;
             }
+            //an odd last byte counts in the first control byte, like every byte at an even index
+            if (flat.Length % 2 == 1)
+            {
+                encr[5 + flat.Length] = flat[flat.Length - 1];
+                encr[4] = (byte)(encr[4] | encr[5 + flat.Length]);
+            }
 
             uint xl;
             uint xr;
@@ -521,6 +527,11 @@ namespace BlowfishLibrary
                 chLow = (byte)(chLow | encr[6+i*2]);
                 chHigh = (byte)(chHigh | encr[6+i*2+1]);
                 i++;
+            }
+            if (origStrBLen % 2 == 1)
+            {
+                flat[origStrBLen - 1] = encr[5 + origStrBLen];
+                chLow = (byte)(chLow | encr[5 + origStrBLen]);
             }
             if ((chLow == encr[4]) && (chHigh == encr[5]))
             {

@@ -502,7 +502,7 @@ namespace EvviTor
                     FileStream fsIn = new FileStream(source, FileMode.Open, FileAccess.Read);
 
                     c2 = 'N';
-                    charSize = Marshal.SizeOf(c2);
+                    charSize = sizeof(char);
                     dyn = new byte[charSize * 3];
                     BitConverter.GetBytes(c2).CopyTo(dyn, 0);
                     c2 = 'Y';

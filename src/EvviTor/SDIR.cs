@@ -106,6 +106,8 @@ namespace EvviTor{
 			this.dirToolbar.Buttons.Add(this.toolBarButton1);
 			this.dirToolbar.Buttons.Add(this.OkButton);
 			this.dirToolbar.Buttons.Add(this.CancelButton);
+			// The device kept the toolbar in its bottom bar; here it docks at the form's bottom.
+			this.dirToolbar.Dock = System.Windows.Forms.DockStyle.Bottom;
 
 			this.dirToolbar.ButtonClick +=
 				new System.Windows.Forms.ToolBarButtonClickEventHandler(this.dirToolbar_ButtonClick);
@@ -221,11 +223,11 @@ namespace EvviTor{
 			if (mode == 0) {
 				filesList.Enabled = false;
 				filesList.Visible = false;
-				treeView1.Size = new System.Drawing.Size(ClientSize.Width, ClientSize.Height);
+				treeView1.Size = new System.Drawing.Size(ClientSize.Width, ClientSize.Height - dirToolbar.Height);
 			} else {
-				// The tree and the list each take half of the client height, and the list starts
-				// one pixel below the tree.
-				int height = ClientSize.Height/2;
+				// The tree and the list each take half of the client height above the toolbar, and
+				// the list starts one pixel below the tree.
+				int height = (ClientSize.Height - dirToolbar.Height)/2;
 				treeView1.Size = new System.Drawing.Size(ClientSize.Width,height);
 				filesList.Size = new System.Drawing.Size(ClientSize.Width,height);
 				filesList.Location = new Point(0,height+1);
@@ -244,9 +246,8 @@ namespace EvviTor{
 			foreach(string temp in s)
 				{
 				TreeNode startNode = new TreeNode();
-				// The entries come back as "\Name", so removing every backslash leaves only the
-				// name.
-				startNode.Text = temp.Replace(@"\","");
+				// The entries come back as full paths, so only the last part is kept as the name.
+				startNode.Text = Path.GetFileName(temp);
 				startNode.ImageIndex = 2;
 				startNode.SelectedImageIndex = 3;
 				
@@ -317,10 +318,8 @@ namespace EvviTor{
 			foreach(string temp1 in temp)
 				{
 				current_node = new TreeNode();
-				// The parent prefix is removed first, then the leftover separator. For example,
-				// "\My Documents\Temp" with parent "\My Documents" gives "\Temp" and then "Temp".
-				current_node.Text = temp1.Replace(temp_text,"");
-				current_node.Text = current_node.Text.Replace(@"\","");
+				// Only the last part of the full path is kept, so "\My Documents\Temp" gives "Temp".
+				current_node.Text = Path.GetFileName(temp1);
 				current_node.ImageIndex = 2;
 				current_node.SelectedImageIndex = 3;
 				e.Node.Nodes.Add(current_node);

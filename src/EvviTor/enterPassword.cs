@@ -113,6 +113,8 @@ namespace EvviTor
 			this.toolBar1.Buttons.Add(this.okButton);
 			this.toolBar1.Buttons.Add(this.cancelButton);
 			this.toolBar1.ButtonClick += new System.Windows.Forms.ToolBarButtonClickEventHandler(this.toolBar1_ButtonClick);
+			// The device kept the toolbar in its bottom bar; here it docks at the form's bottom.
+			this.toolBar1.Dock = System.Windows.Forms.DockStyle.Bottom;
 			// 
 			// enterPassword
 			// 

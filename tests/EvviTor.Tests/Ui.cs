@@ -25,6 +25,8 @@ static class Ui
     public static List<string> Answering(Action action, Action<Form> answer)
     {
         var messages = new List<string>();
+        Exception error = null;
+        DateTime deadline = DateTime.Now.AddSeconds(60);
         bool busy = false;
         var timer = new Timer { Interval = 30 };
         timer.Tick += delegate
@@ -42,21 +44,34 @@ static class Ui
                     messages.Add((string)text.GetValue(top));
                     top.Close();
                 }
-                else if (answer != null) answer(top);
+                else try
+                {
+                    if (DateTime.Now > deadline) throw new TimeoutException(top.Text + " stays open");
+                    if (answer != null) answer(top);
+                }
+                catch (Exception e)
+                {
+                    // A failed answer closes its dialog, so that the test ends instead of waiting.
+                    error = error ?? e;
+                    FieldInfo reallyClose = top.GetType().GetField("reallyClose", Fields);
+                    if (reallyClose != null) reallyClose.SetValue(top, true);
+                    if (top.Modal) top.Close();
+                }
             });
         };
         timer.Start();
         try { action(); }
         finally { timer.Stop(); timer.Dispose(); }
+        if (error != null) throw new Exception("answering a dialog failed", error);
         return messages;
     }
 
-    /// <summary>Clicks a toolbar button where the user sees it: the point must reach the toolbar.</summary>
+    /// <summary>Clicks a toolbar button where the user sees it: no other control may cover it.</summary>
     public static void Click(ToolBar bar, int index)
     {
-        Rectangle r = bar.Buttons[index].Rectangle;
-        Point p = bar.FindForm().PointToClient(bar.PointToScreen(new Point(r.X + r.Width / 2, r.Y + r.Height / 2)));
-        Assert.Same(bar, bar.FindForm().GetChildAtPoint(p));
+        Form form = bar.FindForm();
+        Rectangle r = form.RectangleToClient(bar.RectangleToScreen(bar.Buttons[index].Rectangle));
+        Assert.DoesNotContain(form.Controls.Cast<Control>(), c => c != bar && c.Visible && c.Bounds.IntersectsWith(r));
         typeof(ToolBar).GetMethod("OnButtonClick", Fields).Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(bar.Buttons[index]) });
     }
 
@@ -93,10 +108,17 @@ static class Ui
         return main;
     }
 
-    /// <summary>A new empty folder under the temp folder.</summary>
+    static readonly string TempRoot = Path.Combine(Path.GetTempPath(), "evvitor-tests");
+
+    static Ui()
+    {
+        if (Directory.Exists(TempRoot)) Directory.Delete(TempRoot, true);
+    }
+
+    /// <summary>A new empty folder under the temp folder; the next run removes it.</summary>
     public static string TempFolder()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "evvitor-" + Guid.NewGuid().ToString("N").Substring(0, 8));
+        string dir = Path.Combine(TempRoot, Guid.NewGuid().ToString("N").Substring(0, 8));
         Directory.CreateDirectory(dir);
         return dir;
     }
