@@ -56,8 +56,8 @@ namespace CybeNex{
 			Controls.Add(ok);
 			ok.Click +=new EventHandler(ExitClick);
 			
-			// The link is a plain Label styled to look like a link. Clicks on it are caught by the
-			// form's MouseDown in LinkClick.
+			// The link is a plain Label styled to look like a link. Clicks on it reach LinkClick
+			// from the label's MouseDown, moved into form coordinates.
 			linkLabel = new Label();
 			linkLabel.Location = new Point(0,225); 
 			linkLabel.Size = new Size(240,30);
@@ -74,6 +74,7 @@ namespace CybeNex{
 			
 			// Form client coordinates are used, which are the same space as linkLabel.Location.
 			MouseDown += new MouseEventHandler(LinkClick);
+			linkLabel.MouseDown += delegate(object sender, MouseEventArgs e) { LinkClick(sender, new MouseEventArgs(e.Button, e.Clicks, e.X + linkLabel.Left, e.Y + linkLabel.Top, e.Delta)); };
 			
 			
 				
@@ -139,9 +140,10 @@ namespace CybeNex{
 			
 		
 		/// <summary>
-		/// This class receives the process and thread handles and IDs, in this field order. The
-		/// values are never read.
+		/// This class receives the process and thread handles and IDs, in this field order, which
+		/// its sequential layout keeps. The values are never read.
 		/// </summary>
+		[StructLayout(LayoutKind.Sequential)]
 		public class ProcessInfo
 		{
 			private int hProcess = 0;
