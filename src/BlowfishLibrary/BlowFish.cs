@@ -113,6 +113,10 @@ namespace BlowfishLibrary
         {
             //convert the hex input string to a byte array
             byte[] enc;
+            if (inStr.Length % 2 != 0)
+            {
+                return BlowFish.WrongInputData;
+            }
             int inByteLen = inStr.Length/2;
             enc = new byte[inByteLen];
             int i, j;
@@ -120,7 +124,15 @@ namespace BlowfishLibrary
             for (i=0; i<inStr.Length; i+=2)
             {
                 string foo = inStr[i].ToString() + inStr[i+1].ToString();
-                enc[j] = System.Convert.ToByte(foo, 16);
+                try
+                {
+                    enc[j] = System.Convert.ToByte(foo, 16);
+                }
+                catch (Exception)
+                {
+                    //not a hex digit pair
+                    return BlowFish.WrongInputData;
+                }
                 j++;
             }
             int success = Decrypt(ref enc, ref outStr);

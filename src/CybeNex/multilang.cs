@@ -217,6 +217,12 @@ namespace CybeNex
 						_xml.Load(langList[i].fullFileName);
 						_docNode = _xml.DocumentElement;
 
+						// Values left by a previous language are cleared, so tags absent from
+						// this file give "".
+						for(int j=0; j<itemsCount; j++)
+						{
+							Items[j].tag_value = "";
+						}
 						// Only tags already present in the English list get values; extra tags in
 						// the file are ignored.
 						foreach(XmlNode _curNode in _docNode.ChildNodes)

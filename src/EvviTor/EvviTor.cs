@@ -343,7 +343,7 @@ namespace EvviTor
 
             byte[]	headerBuffer = new byte[6];
 
-            FileStream	spFile = new FileStream(sourceFile, FileMode.Open);
+            FileStream	spFile = new FileStream(sourceFile, FileMode.Open, FileAccess.Read);
             spFile.Position = 0;
             int	s = spFile.Read(headerBuffer, 0, 6);
             if (s < 6)
@@ -365,6 +365,11 @@ namespace EvviTor
             spFile.Position = 22;
             spFile.Read(nameLengthBytes, 0, 4);
             int	nameLength = BitConverter.ToInt32(nameLengthBytes, 0);
+            if (nameLength < 0 || nameLength % 2 != 0 || nameLength > spFile.Length - 26)
+            {
+                spFile.Close();
+                return "";
+            }
 
             byte[]		nameBuffer = new byte[nameLength];
             spFile.Position = 26;
@@ -455,6 +460,25 @@ namespace EvviTor
             cancel.Enabled = false;
         }
 
+        private void processFailed(FileStream fsIn, FileStream fsOut, string dest, string message)
+        {
+            if (fsIn != null)
+            {
+                fsIn.Close();
+            }
+            // The output is removed only when this run opened it; a failure before that leaves a
+            // file already at dest alone.
+            if (fsOut != null)
+            {
+                fsOut.Close();
+                File.Delete(dest);
+            }
+            processEnded();
+            MessageBox.Show(message, "EvviTor",
+                MessageBoxButtons.OK, MessageBoxIcon.Warning,
+                MessageBoxDefaultButton.Button1);
+        }
+
         private void actButton_Click(object sender, System.EventArgs e)
         {
             if (actionBox.SelectedItem.ToString().ToLower() == applLang["encrypt"].ToLower())
@@ -484,6 +508,7 @@ namespace EvviTor
                 
                 byte[]	buffer1, dyn, sym, nc, final, numChars, buffer2;
                 long	l1, bytesNo, lastBytesNo;
+                FileStream	fsIn = null, fsOut = null;
 
                 charSize = 0;
                 count = 0;
@@ -492,6 +517,7 @@ namespace EvviTor
                 enterPassword	pwd = new enterPassword(true, ref applLang); 
                 if (pwd.ShowDialog() == DialogResult.Cancel)
                 {
+                    pwd.Dispose();
                     return;
                 }
                 bf.SetPassword(pwd.Password);
@@ -499,7 +525,7 @@ namespace EvviTor
 
                 try 
                 {
-                    FileStream fsIn = new FileStream(source, FileMode.Open, FileAccess.Read);
+                    fsIn = new FileStream(source, FileMode.Open, FileAccess.Read);
 
                     c2 = 'N';
                     charSize = sizeof(char);
@@ -543,7 +569,7 @@ namespace EvviTor
                     charSize += numChars.Length;
                     buffer2.CopyTo(final, charSize);
 
-                    FileStream fsOut = new FileStream(dest, FileMode.Create, FileAccess.Write);
+                    fsOut = new FileStream(dest, FileMode.Create, FileAccess.Write);
                     fsOut.Write(final, 0, final.Length);
 
                     processStarted();
@@ -602,7 +628,7 @@ namespace EvviTor
                 }
                 catch (Exception )
                 {
-                    File.Delete(dest);
+                    processFailed(fsIn, fsOut, dest, "Encryption error!!!");
                 }
             }
             if (actionBox.SelectedItem.ToString().ToLower() == applLang["decrypt"].ToLower())
@@ -630,102 +656,165 @@ namespace EvviTor
                 char	c2;
                 
                 long	bytesNo, lastBytesNo;
+                FileStream	fsIn = null, fsOut = null;
                 startOfFilename = 0;
 
                 BlowFish	bf = new BlowFish();
                 enterPassword	pwd = new enterPassword(false, ref applLang); 
                 if (pwd.ShowDialog() == DialogResult.Cancel)
                 {
+                    pwd.Dispose();
                     return;
                 }
                 bf.SetPassword(pwd.Password);
                 pwd.Dispose();
 
-                FileStream	fsIn = new FileStream(source, FileMode.Open, FileAccess.Read);
-
-                c2 = 'N';
-                byte[]	fileHeader = new byte[6];
-                BitConverter.GetBytes(c2).CopyTo(fileHeader, 0);
-                c2 = 'Y';
-                BitConverter.GetBytes(c2).CopyTo(fileHeader, 2);
-                c2 = 'X';
-                BitConverter.GetBytes(c2).CopyTo(fileHeader, 4);
-
-                byte[]	fileHeaderBuffer = new byte[6];
-
-                fsIn.Position = 0;
-                int	s = fsIn.Read(fileHeaderBuffer, 0, 6);
-                if (s < 6)
+                try
                 {
-                    MessageBox.Show("Reading error, file too small", "EvviTor", 
-                        MessageBoxButtons.OK, MessageBoxIcon.Warning, 
-                        MessageBoxDefaultButton.Button1); 
-                    fsIn.Close();
-                    return;
-                }
-                for (int i = 0; i < 6; i++)
-                {
-                    if (fileHeader[i] != fileHeaderBuffer[i])
+                    fsIn = new FileStream(source, FileMode.Open, FileAccess.Read);
+
+                    c2 = 'N';
+                    byte[]	fileHeader = new byte[6];
+                    BitConverter.GetBytes(c2).CopyTo(fileHeader, 0);
+                    c2 = 'Y';
+                    BitConverter.GetBytes(c2).CopyTo(fileHeader, 2);
+                    c2 = 'X';
+                    BitConverter.GetBytes(c2).CopyTo(fileHeader, 4);
+
+                    byte[]	fileHeaderBuffer = new byte[6];
+
+                    fsIn.Position = 0;
+                    int	s = fsIn.Read(fileHeaderBuffer, 0, 6);
+                    if (s < 6)
                     {
-                        MessageBox.Show("Source file has wrong format or is not encrypted by EvviTor", 
-                            "EvviTor", 
+                        MessageBox.Show("Reading error, file too small", "EvviTor", 
                             MessageBoxButtons.OK, MessageBoxIcon.Warning, 
                             MessageBoxDefaultButton.Button1); 
                         fsIn.Close();
                         return;
                     }
-                }
+                    for (int i = 0; i < 6; i++)
+                    {
+                        if (fileHeader[i] != fileHeaderBuffer[i])
+                        {
+                            MessageBox.Show("Source file has wrong format or is not encrypted by EvviTor", 
+                                "EvviTor", 
+                                MessageBoxButtons.OK, MessageBoxIcon.Warning, 
+                                MessageBoxDefaultButton.Button1); 
+                            fsIn.Close();
+                            return;
+                        }
+                    }
 
-                byte[]		nameLengthBytes = new byte[4];
-                fsIn.Position = 22;
-                fsIn.Read(nameLengthBytes, 0, 4);
-                int	nameLength = BitConverter.ToInt32(nameLengthBytes, 0);
+                    byte[]		nameLengthBytes = new byte[4];
+                    fsIn.Position = 22;
+                    fsIn.Read(nameLengthBytes, 0, 4);
+                    int	nameLength = BitConverter.ToInt32(nameLengthBytes, 0);
+                    if (nameLength < 0 || nameLength % 2 != 0 || nameLength > fsIn.Length - 26)
+                    {
+                        throw new InvalidDataException();
+                    }
 
 
-                byte[]		nameBuffer = new byte[nameLength];
-                fsIn.Position = 26;
-                fsIn.Read(nameBuffer, 0, nameLength);
+                    byte[]		nameBuffer = new byte[nameLength];
+                    fsIn.Position = 26;
+                    fsIn.Read(nameBuffer, 0, nameLength);
 
-                string	filename = "";
+                    string	filename = "";
 
-                for (int i = 0; i < nameLength; i +=2)
-                {
-                    filename += BitConverter.ToChar(nameBuffer, i).ToString();
-                }
+                    for (int i = 0; i < nameLength; i +=2)
+                    {
+                        filename += BitConverter.ToChar(nameBuffer, i).ToString();
+                    }
 
-                startOfFilename = 26 + nameLength; 
+                    startOfFilename = 26 + nameLength; 
 
-                byte[]		dynSymBuffer = new byte[8];
-                fsIn.Position = 6;
-                fsIn.Read(dynSymBuffer, 0, 8);
-                bytesNo = BitConverter.ToInt64(dynSymBuffer, 0);
+                    byte[]		dynSymBuffer = new byte[8];
+                    fsIn.Position = 6;
+                    fsIn.Read(dynSymBuffer, 0, 8);
+                    bytesNo = BitConverter.ToInt64(dynSymBuffer, 0);
                 
-                byte[]		lastBuffer = new byte[8];
-                fsIn.Position = 14;
-                fsIn.Read(lastBuffer, 0, 8);
-                lastBytesNo = BitConverter.ToInt64(lastBuffer, 0);
+                    byte[]		lastBuffer = new byte[8];
+                    fsIn.Position = 14;
+                    fsIn.Read(lastBuffer, 0, 8);
+                    lastBytesNo = BitConverter.ToInt64(lastBuffer, 0);
 
-                FileStream	fsOut = new FileStream(dest, FileMode.Create, FileAccess.Write);
+                    fsOut = new FileStream(dest, FileMode.Create, FileAccess.Write);
 
-                processStarted();
-                pBar.Maximum = (int)bytesNo + 1;
-                pBar.Minimum = 0;
-                pBar.Value = 0;
+                    processStarted();
+                    pBar.Maximum = (int)bytesNo + 1;
+                    pBar.Minimum = 0;
+                    pBar.Value = 0;
 
-                uint	p1 = 0;
-                byte[]	intBytes = new byte[Marshal.SizeOf(p1)];
-                byte[]	deResult = new byte[1];
+                    uint	p1 = 0;
+                    byte[]	intBytes = new byte[Marshal.SizeOf(p1)];
+                    byte[]	deResult = new byte[1];
 
-                Application.DoEvents();
+                    Application.DoEvents();
 
-                if (bytesNo > 0)
-                {
-                    while (bytesNo > 0)
+                    if (bytesNo > 0)
+                    {
+                        while (bytesNo > 0)
+                        {
+                            fsIn.Position = startOfFilename;
+                            fsIn.Read(intBytes, 0, intBytes.Length);
+                            p1 = BitConverter.ToUInt32(intBytes, 0);
+                            startOfFilename = startOfFilename + intBytes.Length;
+                            if (p1 > fsIn.Length - startOfFilename)
+                            {
+                                throw new EndOfStreamException();
+                            }
+                            byte[]	outBuffer = new byte[p1];
+                            fsIn.Position = startOfFilename;
+                            fsIn.Read(outBuffer, 0, outBuffer.Length);
+                            int	rez = bf.DecryptBytes(ref outBuffer, ref deResult);
+                            if (rez != 1)
+                            {
+                                if (rez == -1 || rez == -5)
+                                {
+                                    MessageBox.Show(applLang["wrong_password"], "EvviTor",
+                                        MessageBoxButtons.OK, MessageBoxIcon.Warning, 
+                                        MessageBoxDefaultButton.Button1);
+                                }
+                                else
+                                {
+                                    MessageBox.Show("Decryption error!!!", "EvviTor",
+                                        MessageBoxButtons.OK, MessageBoxIcon.Warning, 
+                                        MessageBoxDefaultButton.Button1);
+                                }
+                                fsIn.Close();
+                                fsOut.Close();
+                                File.Delete(dest);
+                                processEnded();
+                                return;
+                            }
+                            fsOut.Write(deResult, 0, deResult.Length);
+                            bytesNo--;
+                            startOfFilename += outBuffer.Length; 
+                            pBar.Value += 1;
+
+                            Application.DoEvents();
+                            if (doCancel == true)
+                            {
+                                fsIn.Close();
+                                fsOut.Close();
+                                File.Delete(dest);
+                                processEnded();
+                                return;
+                            }
+                        }
+                    }
+
+                    if (lastBytesNo != 0)
                     {
                         fsIn.Position = startOfFilename;
                         fsIn.Read(intBytes, 0, intBytes.Length);
                         p1 = BitConverter.ToUInt32(intBytes, 0);
                         startOfFilename = startOfFilename + intBytes.Length;
+                        if (p1 > fsIn.Length - startOfFilename)
+                        {
+                            throw new EndOfStreamException();
+                        }
                         byte[]	outBuffer = new byte[p1];
                         fsIn.Position = startOfFilename;
                         fsIn.Read(outBuffer, 0, outBuffer.Length);
@@ -751,63 +840,21 @@ namespace EvviTor
                             return;
                         }
                         fsOut.Write(deResult, 0, deResult.Length);
-                        bytesNo--;
-                        startOfFilename += outBuffer.Length; 
-                        pBar.Value += 1;
-
-                        Application.DoEvents();
-                        if (doCancel == true)
-                        {
-                            fsIn.Close();
-                            fsOut.Close();
-                            File.Delete(dest);
-                            processEnded();
-                            return;
-                        }
                     }
-                }
 
-                if (lastBytesNo != 0)
+                    pBar.Value += 1;
+
+                    fsIn.Close();
+                    fsOut.Close();
+                    processEnded();
+                    MessageBox.Show(applLang["dec_ok"], "EvviTor",
+                        MessageBoxButtons.OK, MessageBoxIcon.Asterisk,
+                        MessageBoxDefaultButton.Button1);
+                }
+                catch (Exception )
                 {
-                    fsIn.Position = startOfFilename;
-                    fsIn.Read(intBytes, 0, intBytes.Length);
-                    p1 = BitConverter.ToUInt32(intBytes, 0);
-                    startOfFilename = startOfFilename + intBytes.Length;
-                    byte[]	outBuffer = new byte[p1];
-                    fsIn.Position = startOfFilename;
-                    fsIn.Read(outBuffer, 0, outBuffer.Length);
-                    int	rez = bf.DecryptBytes(ref outBuffer, ref deResult);
-                    if (rez != 1)
-                    {
-                        if (rez == -1 || rez == -5)
-                        {
-                            MessageBox.Show(applLang["wrong_password"], "EvviTor",
-                                MessageBoxButtons.OK, MessageBoxIcon.Warning, 
-                                MessageBoxDefaultButton.Button1);
-                        }
-                        else
-                        {
-                            MessageBox.Show("Decryption error!!!", "EvviTor",
-                                MessageBoxButtons.OK, MessageBoxIcon.Warning, 
-                                MessageBoxDefaultButton.Button1);
-                        }
-                        fsIn.Close();
-                        fsOut.Close();
-                        File.Delete(dest);
-                        processEnded();
-                        return;
-                    }
-                    fsOut.Write(deResult, 0, deResult.Length);
+                    processFailed(fsIn, fsOut, dest, "Decryption error!!!");
                 }
-
-                pBar.Value += 1;
-
-                fsIn.Close();
-                fsOut.Close();
-                processEnded();
-                MessageBox.Show(applLang["dec_ok"], "EvviTor",
-                    MessageBoxButtons.OK, MessageBoxIcon.Asterisk,
-                    MessageBoxDefaultButton.Button1);
             }
         }
 

@@ -68,6 +68,13 @@ namespace EvviTor
 
 		protected override void Dispose( bool disposing )
 		{
+			// The icons and their image list exist only once OnLoad has run.
+			if( disposing && imL != null )
+			{
+				imL.Dispose();
+				ok.Dispose();
+				cancel.Dispose();
+			}
 			base.Dispose( disposing );
 		}
 

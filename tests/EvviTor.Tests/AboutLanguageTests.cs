@@ -49,8 +49,9 @@ public class AboutLanguageTests
     [Fact]
     public void LanguageFileIsListedChosenStoredAndUsedAtTheNextStart()
     {
-        string lng = Path.Combine(ProgramDir, "test.lng"), other = Path.Combine(ProgramDir, "other.lng"), broken = Path.Combine(ProgramDir, "broken.lng");
+        string lng = Path.Combine(ProgramDir, "test.lng"), second = Path.Combine(ProgramDir, "second.lng"), other = Path.Combine(ProgramDir, "other.lng"), broken = Path.Combine(ProgramDir, "broken.lng");
         File.WriteAllText(lng, "<language lang=\"Testish\"><source_file>Sourcy</source_file><encrypt>Lock</encrypt><decrypt>Unlock</decrypt></language>");
+        File.WriteAllText(second, "<language lang=\"Second\"><encrypt>Zu</encrypt></language>");
         File.WriteAllText(other, "<other lang=\"Other\"/>");
         File.WriteAllText(broken, "<language lang=\"Broken\">");
         EvviTor.Registry.CreateValueString("EvviTor", "Language", "English");
@@ -58,13 +59,19 @@ public class AboutLanguageTests
         {
             var main = Ui.MainWindow();
             MenuItem languages = Ui.Get<MenuItem>(main, "menuItem5");
-            Assert.Equal(new[] { "English", "Testish" }, languages.MenuItems.Cast<MenuItem>().Select(m => m.Text));
-            languages.MenuItems[1].PerformClick();
+            MenuItem english = languages.MenuItems[0], testish = languages.MenuItems.Cast<MenuItem>().First(m => m.Text == "Testish");
+            Assert.Equal(new[] { "English", "Second", "Testish" }, languages.MenuItems.Cast<MenuItem>().Select(m => m.Text).OrderBy(t => t));
+            testish.PerformClick();
             Assert.Equal("Sourcy", Ui.Get<Label>(main, "label1").Text);
             Assert.Equal(new object[] { "Lock", "Unlock" }, Ui.Get<ComboBox>(main, "actionBox").Items.Cast<object>());
             Assert.Equal("", Ui.Get<Label>(main, "label3").Text);
-            Assert.True(languages.MenuItems[1].Checked);
-            Assert.False(languages.MenuItems[0].Checked);
+            Assert.True(testish.Checked);
+            Assert.False(english.Checked);
+            // Tags that the next language lacks give "", not the previous language's text.
+            languages.MenuItems.Cast<MenuItem>().First(m => m.Text == "Second").PerformClick();
+            Assert.Equal("", Ui.Get<Label>(main, "label1").Text);
+            Assert.Equal(new object[] { "Zu", "" }, Ui.Get<ComboBox>(main, "actionBox").Items.Cast<object>());
+            testish.PerformClick();
             string stored = null;
             EvviTor.Registry.GetStringValue("EvviTor", "Language", ref stored);
             Assert.Equal("Testish", stored);
@@ -77,6 +84,7 @@ public class AboutLanguageTests
         finally
         {
             File.Delete(lng);
+            File.Delete(second);
             File.Delete(other);
             File.Delete(broken);
             EvviTor.Registry.CreateValueString("EvviTor", "Language", "English");

@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using EvviTor;
 using Xunit;
@@ -39,7 +42,9 @@ public class FileJobTests
             f => { if (f is enterPassword) Ui.Password(f, "secret", "secret"); });
         Assert.Equal(new[] { "The file was encrypted" }, messages);
 
-        Ui.Answering(() => Press(main, "sourceButton"), f => { if (f is sdir) Ui.Pick(f, dir, "data.evlatia"); });
+        // Another reader keeps the file open; picking it only reads its header.
+        using (File.OpenRead(Path.Combine(dir, "data.evlatia")))
+            Ui.Answering(() => Press(main, "sourceButton"), f => { if (f is sdir) Ui.Pick(f, dir, "data.evlatia"); });
         Assert.Equal("data.bin", destFile.Text);
         Assert.Equal(1, action.SelectedIndex);
         Ui.Answering(() => Press(main, "button1"), f => { if (f is sdir) Ui.Pick(f, outDir, null); });
@@ -79,6 +84,29 @@ public class FileJobTests
             Assert.Equal(new[] { "Source file doesn't exist" }, Start(main, action, Path.Combine(dir, "none"), dir, "out", "pw"));
             Assert.Equal(new[] { "Destination directory doesn't exist" }, Start(main, action, plain, Path.Combine(dir, "none"), "out", "pw"));
         }
+        main.Close();
+    }
+
+    [Fact]
+    public void FailuresAreReportedKeepAnOlderFileAndRestoreTheWindow()
+    {
+        string dir = Ui.TempFolder(), source = Path.Combine(dir, "a.txt"), older = Path.Combine(dir, "a.evlatia"), damaged = Path.Combine(dir, "x.evlatia");
+        File.WriteAllText(source, "plain");
+        File.WriteAllText(older, "an older file");
+        // The signature, then a negative chunk count, no last chunk and the name "x".
+        File.WriteAllBytes(damaged, Encoding.Unicode.GetBytes("NYX").Concat(BitConverter.GetBytes(-5L)).Concat(new byte[8])
+            .Concat(BitConverter.GetBytes(2)).Concat(Encoding.Unicode.GetBytes("x")).ToArray());
+        var main = Ui.MainWindow();
+
+        // Another program holds the source, so it cannot be read.
+        using (new FileStream(source, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            Assert.Equal(new[] { "Encryption error!!!" }, Start(main, 0, source, dir, "a.evlatia", "pw"));
+        Assert.Equal("an older file", File.ReadAllText(older));
+
+        Assert.Equal(new[] { "Decryption error!!!" }, Start(main, 1, damaged, dir, "out", "pw"));
+        Assert.False(File.Exists(Path.Combine(dir, "out")));
+        Assert.False(Ui.Get<Button>(main, "cancel").Visible);
+        Assert.True(Ui.Get<Button>(main, "actButton").Enabled);
         main.Close();
     }
 
