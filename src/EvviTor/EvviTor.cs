@@ -52,9 +52,13 @@ namespace EvviTor
             else
             {
                 Registry.CreateKey("EvviTor");
-                Registry.CreateValueString("EvviTor", "Language", "English");                lastLanguage = "English";
-            }            applLang = new multilang(typeof(EvviTor).Namespace.ToString(), Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName));
-        }        /// <summary>
+                Registry.CreateValueString("EvviTor", "Language", "English");
+                lastLanguage = "English";
+            }
+            applLang = new multilang(typeof(EvviTor).Namespace.ToString(), Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName));
+        }
+
+        /// <summary>
         /// Clean up any resources being used.
         /// </summary>
         protected override void Dispose( bool disposing )
@@ -166,10 +170,12 @@ namespace EvviTor
             // 
             // mainMenu1
             // 
-            this.mainMenu1.MenuItems.Add(this.menuItem1);            // 
+            this.mainMenu1.MenuItems.Add(this.menuItem1);
+            // 
             // menuItem1
             // 
-            this.menuItem1.MenuItems.Add(this.menuItem5);            this.menuItem1.MenuItems.Add(this.menuItem4);
+            this.menuItem1.MenuItems.Add(this.menuItem5);
+            this.menuItem1.MenuItems.Add(this.menuItem4);
             this.menuItem1.MenuItems.Add(this.menuItem3);
             this.menuItem1.MenuItems.Add(this.menuItem2);
             this.menuItem1.Text = "EvviTor";
@@ -219,7 +225,9 @@ namespace EvviTor
             this.Closing += new System.ComponentModel.CancelEventHandler(this.OnClose);
             this.Load += new System.EventHandler(this.OnLoad);
 
-        }        /// <summary>
+        }
+
+        /// <summary>
         /// The main entry point for the application.
         /// </summary>
         static void Main() 
@@ -312,10 +320,12 @@ namespace EvviTor
                     destFileBox.Text = GetFilenameFromHeader(sourceBox.Text);
                     if (destFileBox.Text == "")
                     {
-                        destFileBox.Text = Path.GetFileNameWithoutExtension(fileDialog.SelectedFile) + ".evlatia";                    }
+                        destFileBox.Text = Path.GetFileNameWithoutExtension(fileDialog.SelectedFile) + ".evlatia";
+                    }
                     else
                     {
-                        actionBox.SelectedItem = applLang["decrypt"];                    }
+                        actionBox.SelectedItem = applLang["decrypt"];
+                    }
                 }
                 else
                 {
