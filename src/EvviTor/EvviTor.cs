@@ -25,7 +25,6 @@ namespace EvviTor
         private System.Windows.Forms.MenuItem menuItem1;
         private System.Windows.Forms.MenuItem menuItem2;
         private System.Windows.Forms.MenuItem menuItem3;
-        private System.Windows.Forms.MenuItem menuItemLang;
         private System.Windows.Forms.ProgressBar pBar;
         private System.Windows.Forms.Button cancel;
         private System.Windows.Forms.Button actButton;
@@ -33,7 +32,7 @@ namespace EvviTor
 
         private multilang applLang;
         private System.Windows.Forms.MenuItem menuItem4;
-        private System.Windows.Forms.MenuItem menuItem5;
+        private System.Windows.Forms.MenuItem menuItemLang;
         string lastLanguage;
 
         public EvviTor()
@@ -87,7 +86,7 @@ namespace EvviTor
             this.menuItem2 = new System.Windows.Forms.MenuItem();
             this.cancel = new System.Windows.Forms.Button();
             this.menuItem4 = new System.Windows.Forms.MenuItem();
-            this.menuItem5 = new System.Windows.Forms.MenuItem();
+            this.menuItemLang = new System.Windows.Forms.MenuItem();
             // 
             // sourceBox
             // 
@@ -174,7 +173,7 @@ namespace EvviTor
             // 
             // menuItem1
             // 
-            this.menuItem1.MenuItems.Add(this.menuItem5);
+            this.menuItem1.MenuItems.Add(this.menuItemLang);
             this.menuItem1.MenuItems.Add(this.menuItem4);
             this.menuItem1.MenuItems.Add(this.menuItem3);
             this.menuItem1.MenuItems.Add(this.menuItem2);
@@ -201,9 +200,9 @@ namespace EvviTor
             // 
             this.menuItem4.Text = "-";
             // 
-            // menuItem5
+            // menuItemLang
             // 
-            this.menuItem5.Text = "Language";
+            this.menuItemLang.Text = "Language";
             // 
             // EvviTor
             // 
@@ -247,7 +246,7 @@ namespace EvviTor
             {
                 newMenu = new MenuItem();
                 newMenu.Text = lang;
-                menuItem5.MenuItems.Add(newMenu);
+                menuItemLang.MenuItems.Add(newMenu);
                 newMenu.Click += new System.EventHandler(this.menuLangClicked);
             }
             applLang.SetLanguage(lastLanguage);
@@ -277,7 +276,7 @@ namespace EvviTor
             label3.Text=applLang["destination"];
 
             string	curLang=applLang.GetLanguage();
-            foreach (MenuItem mitem in menuItem5.MenuItems)
+            foreach (MenuItem mitem in menuItemLang.MenuItems)
             {
                 if (mitem.Text == curLang)
                 {

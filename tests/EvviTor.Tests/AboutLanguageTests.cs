@@ -58,7 +58,7 @@ public class AboutLanguageTests
         try
         {
             var main = Ui.MainWindow();
-            MenuItem languages = Ui.Get<MenuItem>(main, "menuItem5");
+            MenuItem languages = Ui.Get<MenuItem>(main, "menuItemLang");
             MenuItem english = languages.MenuItems[0], testish = languages.MenuItems.Cast<MenuItem>().First(m => m.Text == "Testish");
             Assert.Equal(new[] { "English", "Second", "Testish" }, languages.MenuItems.Cast<MenuItem>().Select(m => m.Text).OrderBy(t => t));
             testish.PerformClick();
