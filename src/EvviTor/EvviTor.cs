@@ -777,9 +777,9 @@ namespace EvviTor
                             fsIn.Position = startOfFilename;
                             fsIn.Read(outBuffer, 0, outBuffer.Length);
                             int	rez = bf.DecryptBytes(ref outBuffer, ref deResult);
-                            if (rez != 1)
+                            if (rez != BlowFish.DecOk)
                             {
-                                if (rez == -1 || rez == -5)
+                                if (rez == BlowFish.WrongPassword || rez == BlowFish.BadInputDataOrWrongPass)
                                 {
                                     MessageBox.Show(applLang["wrong_password"], "EvviTor",
                                         MessageBoxButtons.OK, MessageBoxIcon.Warning, 
@@ -828,9 +828,9 @@ namespace EvviTor
                         fsIn.Position = startOfFilename;
                         fsIn.Read(outBuffer, 0, outBuffer.Length);
                         int	rez = bf.DecryptBytes(ref outBuffer, ref deResult);
-                        if (rez != 1)
+                        if (rez != BlowFish.DecOk)
                         {
-                            if (rez == -1 || rez == -5)
+                            if (rez == BlowFish.WrongPassword || rez == BlowFish.BadInputDataOrWrongPass)
                             {
                                 MessageBox.Show(applLang["wrong_password"], "EvviTor",
                                     MessageBoxButtons.OK, MessageBoxIcon.Warning, 
