@@ -54,7 +54,7 @@ namespace EvviTor
                 Registry.CreateValueString("EvviTor", "Language", "English");
                 lastLanguage = "English";
             }
-            applLang = new multilang(typeof(EvviTor).Namespace.ToString(), Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName));
+            applLang = new multilang(typeof(EvviTor).Namespace, Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName));
         }
 
         /// <summary>
@@ -310,8 +310,7 @@ namespace EvviTor
         {
             sdir fileDialog = new sdir(1);
 
-            DialogResult rez = fileDialog.ShowDialog();
-            if ( rez == DialogResult.OK)
+            if (fileDialog.ShowDialog() == DialogResult.OK)
             {
                 sourceBox.Text = fileDialog.SelectedPath + "\\" + fileDialog.SelectedFile;
                 if (Path.GetExtension(fileDialog.SelectedFile).ToLower() == ".evlatia")
@@ -342,13 +341,10 @@ namespace EvviTor
             {
                 return "";
             }
-            char	c1 = 'N';
             byte[]	header = new byte[6];
-            BitConverter.GetBytes(c1).CopyTo(header, 0);
-            c1 = 'Y';
-            BitConverter.GetBytes(c1).CopyTo(header, 2);
-            c1 = 'X';
-            BitConverter.GetBytes(c1).CopyTo(header, 4);
+            BitConverter.GetBytes('N').CopyTo(header, 0);
+            BitConverter.GetBytes('Y').CopyTo(header, 2);
+            BitConverter.GetBytes('X').CopyTo(header, 4);
 
             byte[]	headerBuffer = new byte[6];
 
@@ -389,7 +385,7 @@ namespace EvviTor
 
             for (int i = 0; i < nameLength; i +=2)
             {
-                filename += BitConverter.ToChar(nameBuffer, i).ToString();
+                filename += BitConverter.ToChar(nameBuffer, i);
             }
 
             if (filename.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || filename == "." || filename == "..")
@@ -404,8 +400,7 @@ namespace EvviTor
         {
             sdir fileDialog = new sdir(0);
 
-            DialogResult rez = fileDialog.ShowDialog();
-            if ( rez == DialogResult.OK)
+            if (fileDialog.ShowDialog() == DialogResult.OK)
             {
                 destFolderBox.Text = fileDialog.SelectedPath;
             }
@@ -513,7 +508,6 @@ namespace EvviTor
             
                 int		charSize, count;
                 uint	buffSize;
-                char	c2;
                 
                 byte[]	buffer1, dyn, sym, nc, final, numChars, buffer2;
                 long	l1, bytesNo, lastBytesNo;
@@ -536,14 +530,11 @@ namespace EvviTor
                 {
                     fsIn = new FileStream(source, FileMode.Open, FileAccess.Read);
 
-                    c2 = 'N';
                     charSize = sizeof(char);
                     dyn = new byte[charSize * 3];
-                    BitConverter.GetBytes(c2).CopyTo(dyn, 0);
-                    c2 = 'Y';
-                    BitConverter.GetBytes(c2).CopyTo(dyn, charSize);
-                    c2 = 'X';
-                    BitConverter.GetBytes(c2).CopyTo(dyn, 2 * charSize);
+                    BitConverter.GetBytes('N').CopyTo(dyn, 0);
+                    BitConverter.GetBytes('Y').CopyTo(dyn, charSize);
+                    BitConverter.GetBytes('X').CopyTo(dyn, 2 * charSize);
 
                     l1 = fsIn.Length;
                     bytesNo = l1 / 16383;
@@ -563,8 +554,7 @@ namespace EvviTor
                     buffer2 = new byte[charSize];
                     foreach (char name in filename)
                     {
-                        c2 = name;
-                        BitConverter.GetBytes(c2).CopyTo(buffer2, count);
+                        BitConverter.GetBytes(name).CopyTo(buffer2, count);
                         count +=2;
                     }
                     final = new byte[dyn.Length + sym.Length + nc.Length + numChars.Length + buffer2.Length];
@@ -662,7 +652,6 @@ namespace EvviTor
                 }
                 
                 long	startOfFilename;
-                char	c2;
                 
                 long	bytesNo, lastBytesNo;
                 FileStream	fsIn = null, fsOut = null;
@@ -682,13 +671,10 @@ namespace EvviTor
                 {
                     fsIn = new FileStream(source, FileMode.Open, FileAccess.Read);
 
-                    c2 = 'N';
                     byte[]	fileHeader = new byte[6];
-                    BitConverter.GetBytes(c2).CopyTo(fileHeader, 0);
-                    c2 = 'Y';
-                    BitConverter.GetBytes(c2).CopyTo(fileHeader, 2);
-                    c2 = 'X';
-                    BitConverter.GetBytes(c2).CopyTo(fileHeader, 4);
+                    BitConverter.GetBytes('N').CopyTo(fileHeader, 0);
+                    BitConverter.GetBytes('Y').CopyTo(fileHeader, 2);
+                    BitConverter.GetBytes('X').CopyTo(fileHeader, 4);
 
                     byte[]	fileHeaderBuffer = new byte[6];
 
@@ -733,7 +719,7 @@ namespace EvviTor
 
                     for (int i = 0; i < nameLength; i +=2)
                     {
-                        filename += BitConverter.ToChar(nameBuffer, i).ToString();
+                        filename += BitConverter.ToChar(nameBuffer, i);
                     }
 
                     startOfFilename = 26 + nameLength; 
