@@ -509,8 +509,8 @@ namespace EvviTor
                 int		charSize, count;
                 uint	buffSize;
                 
-                byte[]	buffer1, dyn, sym, nc, final, numChars, buffer2;
-                long	l1, bytesNo, lastBytesNo;
+                byte[]	buffer1, fileHeader, chunksNoBuffer, lastBuffer, final, nameLengthBytes, buffer2;
+                long	fileLength, chunksNo, lastBytesNo;
                 FileStream	fsIn = null, fsOut = null;
 
                 charSize = 0;
@@ -531,24 +531,24 @@ namespace EvviTor
                     fsIn = new FileStream(source, FileMode.Open, FileAccess.Read);
 
                     charSize = sizeof(char);
-                    dyn = new byte[charSize * 3];
-                    BitConverter.GetBytes('N').CopyTo(dyn, 0);
-                    BitConverter.GetBytes('Y').CopyTo(dyn, charSize);
-                    BitConverter.GetBytes('X').CopyTo(dyn, 2 * charSize);
+                    fileHeader = new byte[charSize * 3];
+                    BitConverter.GetBytes('N').CopyTo(fileHeader, 0);
+                    BitConverter.GetBytes('Y').CopyTo(fileHeader, charSize);
+                    BitConverter.GetBytes('X').CopyTo(fileHeader, 2 * charSize);
 
-                    l1 = fsIn.Length;
-                    bytesNo = l1 / 16383;
-                    sym = new byte[Marshal.SizeOf(bytesNo)];
-                    BitConverter.GetBytes(bytesNo).CopyTo(sym, 0);
+                    fileLength = fsIn.Length;
+                    chunksNo = fileLength / 16383;
+                    chunksNoBuffer = new byte[Marshal.SizeOf(chunksNo)];
+                    BitConverter.GetBytes(chunksNo).CopyTo(chunksNoBuffer, 0);
 
-                    lastBytesNo = l1 % 16383;
-                    nc = new byte[Marshal.SizeOf(lastBytesNo)];
-                    BitConverter.GetBytes(lastBytesNo).CopyTo(nc, 0);
+                    lastBytesNo = fileLength % 16383;
+                    lastBuffer = new byte[Marshal.SizeOf(lastBytesNo)];
+                    BitConverter.GetBytes(lastBytesNo).CopyTo(lastBuffer, 0);
 
                     string	filename = Path.GetFileName(source);
                     charSize = filename.Length * 2;
-                    numChars = new byte[Marshal.SizeOf(charSize)];
-                    BitConverter.GetBytes(charSize).CopyTo(numChars, 0);
+                    nameLengthBytes = new byte[Marshal.SizeOf(charSize)];
+                    BitConverter.GetBytes(charSize).CopyTo(nameLengthBytes, 0);
 
                     count = 0;
                     buffer2 = new byte[charSize];
@@ -557,32 +557,32 @@ namespace EvviTor
                         BitConverter.GetBytes(name).CopyTo(buffer2, count);
                         count +=2;
                     }
-                    final = new byte[dyn.Length + sym.Length + nc.Length + numChars.Length + buffer2.Length];
-                    dyn.CopyTo(final, 0);
-                    charSize = dyn.Length;
-                    sym.CopyTo(final, charSize);
-                    charSize += sym.Length;
-                    nc.CopyTo(final, charSize);
-                    charSize += nc.Length;
-                    numChars.CopyTo(final, charSize);
-                    charSize += numChars.Length;
+                    final = new byte[fileHeader.Length + chunksNoBuffer.Length + lastBuffer.Length + nameLengthBytes.Length + buffer2.Length];
+                    fileHeader.CopyTo(final, 0);
+                    charSize = fileHeader.Length;
+                    chunksNoBuffer.CopyTo(final, charSize);
+                    charSize += chunksNoBuffer.Length;
+                    lastBuffer.CopyTo(final, charSize);
+                    charSize += lastBuffer.Length;
+                    nameLengthBytes.CopyTo(final, charSize);
+                    charSize += nameLengthBytes.Length;
                     buffer2.CopyTo(final, charSize);
 
                     fsOut = new FileStream(dest, FileMode.Create, FileAccess.Write);
                     fsOut.Write(final, 0, final.Length);
 
                     processStarted();
-                    pBar.Maximum = (int)bytesNo+1;
+                    pBar.Maximum = (int)chunksNo+1;
                     pBar.Minimum = 0;
                     pBar.Value = 0;
                         
                     byte[]	enResult = new byte[1];
                     Application.DoEvents();
 
-                    if (bytesNo > 0)
+                    if (chunksNo > 0)
                     {
                         buffer1 = new byte[16383];
-                        while (bytesNo > 0)
+                        while (chunksNo > 0)
                         {
                             fsIn.Read(buffer1, 0, buffer1.Length);
                             bf.EncryptBytes(ref buffer1, ref enResult);
@@ -591,7 +591,7 @@ namespace EvviTor
                             BitConverter.GetBytes(buffSize).CopyTo(buffer2, 0);
                             fsOut.Write(buffer2, 0, buffer2.Length);
                             fsOut.Write(enResult, 0, enResult.Length);
-                            bytesNo--;
+                            chunksNo--;
                             pBar.Value += 1;
                             Application.DoEvents();
                             if (doCancel == true)
@@ -651,11 +651,11 @@ namespace EvviTor
                     return;
                 }
                 
-                long	startOfFilename;
+                long	chunkStart;
                 
-                long	bytesNo, lastBytesNo;
+                long	chunksNo, lastBytesNo;
                 FileStream	fsIn = null, fsOut = null;
-                startOfFilename = 0;
+                chunkStart = 0;
 
                 BlowFish	bf = new BlowFish();
                 enterPassword	pwd = new enterPassword(false, ref applLang); 
@@ -722,12 +722,12 @@ namespace EvviTor
                         filename += BitConverter.ToChar(nameBuffer, i);
                     }
 
-                    startOfFilename = 26 + nameLength; 
+                    chunkStart = 26 + nameLength; 
 
-                    byte[]		dynSymBuffer = new byte[8];
+                    byte[]		chunksNoBuffer = new byte[8];
                     fsIn.Position = 6;
-                    fsIn.Read(dynSymBuffer, 0, 8);
-                    bytesNo = BitConverter.ToInt64(dynSymBuffer, 0);
+                    fsIn.Read(chunksNoBuffer, 0, 8);
+                    chunksNo = BitConverter.ToInt64(chunksNoBuffer, 0);
                 
                     byte[]		lastBuffer = new byte[8];
                     fsIn.Position = 14;
@@ -737,30 +737,30 @@ namespace EvviTor
                     fsOut = new FileStream(dest, FileMode.Create, FileAccess.Write);
 
                     processStarted();
-                    pBar.Maximum = (int)bytesNo + 1;
+                    pBar.Maximum = (int)chunksNo + 1;
                     pBar.Minimum = 0;
                     pBar.Value = 0;
 
-                    uint	p1 = 0;
-                    byte[]	intBytes = new byte[Marshal.SizeOf(p1)];
+                    uint	buffSize = 0;
+                    byte[]	intBytes = new byte[Marshal.SizeOf(buffSize)];
                     byte[]	deResult = new byte[1];
 
                     Application.DoEvents();
 
-                    if (bytesNo > 0)
+                    if (chunksNo > 0)
                     {
-                        while (bytesNo > 0)
+                        while (chunksNo > 0)
                         {
-                            fsIn.Position = startOfFilename;
+                            fsIn.Position = chunkStart;
                             fsIn.Read(intBytes, 0, intBytes.Length);
-                            p1 = BitConverter.ToUInt32(intBytes, 0);
-                            startOfFilename = startOfFilename + intBytes.Length;
-                            if (p1 > fsIn.Length - startOfFilename)
+                            buffSize = BitConverter.ToUInt32(intBytes, 0);
+                            chunkStart = chunkStart + intBytes.Length;
+                            if (buffSize > fsIn.Length - chunkStart)
                             {
                                 throw new EndOfStreamException();
                             }
-                            byte[]	outBuffer = new byte[p1];
-                            fsIn.Position = startOfFilename;
+                            byte[]	outBuffer = new byte[buffSize];
+                            fsIn.Position = chunkStart;
                             fsIn.Read(outBuffer, 0, outBuffer.Length);
                             int	rez = bf.DecryptBytes(ref outBuffer, ref deResult);
                             if (rez != BlowFish.DecOk)
@@ -784,8 +784,8 @@ namespace EvviTor
                                 return;
                             }
                             fsOut.Write(deResult, 0, deResult.Length);
-                            bytesNo--;
-                            startOfFilename += outBuffer.Length; 
+                            chunksNo--;
+                            chunkStart += outBuffer.Length; 
                             pBar.Value += 1;
 
                             Application.DoEvents();
@@ -802,16 +802,16 @@ namespace EvviTor
 
                     if (lastBytesNo != 0)
                     {
-                        fsIn.Position = startOfFilename;
+                        fsIn.Position = chunkStart;
                         fsIn.Read(intBytes, 0, intBytes.Length);
-                        p1 = BitConverter.ToUInt32(intBytes, 0);
-                        startOfFilename = startOfFilename + intBytes.Length;
-                        if (p1 > fsIn.Length - startOfFilename)
+                        buffSize = BitConverter.ToUInt32(intBytes, 0);
+                        chunkStart = chunkStart + intBytes.Length;
+                        if (buffSize > fsIn.Length - chunkStart)
                         {
                             throw new EndOfStreamException();
                         }
-                        byte[]	outBuffer = new byte[p1];
-                        fsIn.Position = startOfFilename;
+                        byte[]	outBuffer = new byte[buffSize];
+                        fsIn.Position = chunkStart;
                         fsIn.Read(outBuffer, 0, outBuffer.Length);
                         int	rez = bf.DecryptBytes(ref outBuffer, ref deResult);
                         if (rez != BlowFish.DecOk)
