@@ -15,8 +15,8 @@ namespace EvviTor{
 	public class sdir : Form{
 		private ToolBar dirToolbar;
 		private ToolBarButton toolBarButton1;
-		private ToolBarButton OkButton;
-		private ToolBarButton CancelButton;
+		private ToolBarButton okButton;
+		private ToolBarButton cancelButton;
 		private TreeView treeView1;
 		
 		private Icon ok;
@@ -80,8 +80,8 @@ namespace EvviTor{
 			
 			reallyClose = false;
 
-			OkButton.ImageIndex = 0;
-			CancelButton.ImageIndex = 1;
+			okButton.ImageIndex = 0;
+			cancelButton.ImageIndex = 1;
 			
 			}
 			
@@ -94,8 +94,8 @@ namespace EvviTor{
 
 			this.dirToolbar = new System.Windows.Forms.ToolBar();
 			this.toolBarButton1 = new System.Windows.Forms.ToolBarButton();
-			this.OkButton = new System.Windows.Forms.ToolBarButton();
-			this.CancelButton = new System.Windows.Forms.ToolBarButton();
+			this.okButton = new System.Windows.Forms.ToolBarButton();
+			this.cancelButton = new System.Windows.Forms.ToolBarButton();
 			this.treeView1 = new System.Windows.Forms.TreeView();
 			this.filesList = new System.Windows.Forms.ListBox();
 
@@ -104,8 +104,8 @@ namespace EvviTor{
 			//
 
 			this.dirToolbar.Buttons.Add(this.toolBarButton1);
-			this.dirToolbar.Buttons.Add(this.OkButton);
-			this.dirToolbar.Buttons.Add(this.CancelButton);
+			this.dirToolbar.Buttons.Add(this.okButton);
+			this.dirToolbar.Buttons.Add(this.cancelButton);
 			// The device kept the toolbar in its bottom bar; here it docks at the form's bottom.
 			this.dirToolbar.Dock = System.Windows.Forms.DockStyle.Bottom;
 
