@@ -96,9 +96,9 @@ namespace BlowfishLibrary
             outStr = "";
             for (int i=0; i<len; i++)
             {
-                string foo = System.Convert.ToString(enc[i], 16);
-                if (foo.Length < 2) foo = "0" + foo;
-                outStr += foo;
+                string hex = System.Convert.ToString(enc[i], 16);
+                if (hex.Length < 2) hex = "0" + hex;
+                outStr += hex;
             }
             return BlowFish.EncOk;
         } //end EncryptStr
@@ -123,10 +123,10 @@ namespace BlowfishLibrary
             j = 0;
             for (i=0; i<inStr.Length; i+=2)
             {
-                string foo = inStr[i].ToString() + inStr[i+1].ToString();
+                string hex = inStr[i].ToString() + inStr[i+1].ToString();
                 try
                 {
-                    enc[j] = System.Convert.ToByte(foo, 16);
+                    enc[j] = System.Convert.ToByte(hex, 16);
                 }
                 catch (Exception)
                 {
@@ -170,10 +170,10 @@ namespace BlowfishLibrary
             uint dataByteI = len + 6;
 
             //The array length must be multiply with 8, so try adjusting this if needed
-            uint foo = dataByteI % 8;
-            if (foo != 0)
+            uint rest = dataByteI % 8;
+            if (rest != 0)
             {
-                dataByteI += 8 - foo;
+                dataByteI += 8 - rest;
             }
 
             //allocate data for the encrypted outData array
@@ -269,10 +269,10 @@ namespace BlowfishLibrary
             uint dataByteI = len + 6;
 
             //The array len must be multiply with 8, so try adjusting this if needed
-            uint foo = dataByteI % 8;
-            if (foo != 0)
+            uint rest = dataByteI % 8;
+            if (rest != 0)
             {
-                dataByteI += 8 - foo;
+                dataByteI += 8 - rest;
             }
 
             //allocate data for the encrypted outData array
