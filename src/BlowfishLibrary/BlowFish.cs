@@ -177,8 +177,7 @@ namespace BlowfishLibrary
             }
 
             //allocate data for the encrypted outData array
-            encr = null;
-            encr = new byte[(long)dataByteI];
+            encr = new byte[dataByteI];
 
             //set the matrix lengt
             encr[0] = (byte)((len >> 24));
@@ -211,14 +210,14 @@ namespace BlowfishLibrary
             while ( i<(dataByteI/8)) //uses 8 bytes per cycle
             {
                 xl = (uint) encr[i*8] << 24;
-                xl = (uint) xl | ((uint)encr[i*8+1] << 16);
-                xl = (uint) xl | ((uint)encr[i*8+2] << 8);
-                xl = (uint) xl | encr[i*8+3];
+                xl = xl | ((uint)encr[i*8+1] << 16);
+                xl = xl | ((uint)encr[i*8+2] << 8);
+                xl = xl | encr[i*8+3];
 
                 xr = (uint)encr[i*8+4] << 24;
-                xr = (uint) xr | ((uint)encr[i*8+5] << 16);
-                xr = (uint) xr | ((uint)encr[i*8+6] << 8);
-                xr = (uint) xr | encr[i*8+7];
+                xr = xr | ((uint)encr[i*8+5] << 16);
+                xr = xr | ((uint)encr[i*8+6] << 8);
+                xr = xr | encr[i*8+7];
 
                 Encipher(ref xl, ref xr);
 
@@ -276,8 +275,7 @@ namespace BlowfishLibrary
             }
 
             //allocate data for the encrypted outData array
-            encr = null;
-            encr = new byte[(long)dataByteI];
+            encr = new byte[dataByteI];
 
             //set the matrix lengt
             encr[0] = (byte)((len >> 24));
@@ -315,14 +313,14 @@ namespace BlowfishLibrary
             while ( i<(dataByteI/8)) //uses 8 bytes per cycle
             {
                 xl = (uint) encr[i*8] << 24;
-                xl = (uint) xl | ((uint)encr[i*8+1] << 16);
-                xl = (uint) xl | ((uint)encr[i*8+2] << 8);
-                xl = (uint) xl | encr[i*8+3];
+                xl = xl | ((uint)encr[i*8+1] << 16);
+                xl = xl | ((uint)encr[i*8+2] << 8);
+                xl = xl | encr[i*8+3];
 
                 xr = (uint)encr[i*8+4] << 24;
-                xr = (uint) xr | ((uint)encr[i*8+5] << 16);
-                xr = (uint) xr | ((uint)encr[i*8+6] << 8);
-                xr = (uint) xr | encr[i*8+7];
+                xr = xr | ((uint)encr[i*8+5] << 16);
+                xr = xr | ((uint)encr[i*8+6] << 8);
+                xr = xr | encr[i*8+7];
 
                 Encipher(ref xl, ref xr);
 
@@ -367,14 +365,14 @@ namespace BlowfishLibrary
             ** First 4 bytes contains the length of the array
             ***********************************************/
             xl = (uint)encr[0] << 24;
-            xl = (uint) xl | ((uint)encr[1] << 16);
-            xl = (uint) xl | ((uint)encr[2] << 8);
-            xl = (uint) xl | encr[3];
+            xl = xl | ((uint)encr[1] << 16);
+            xl = xl | ((uint)encr[2] << 8);
+            xl = xl | encr[3];
 
             xr = (uint)encr[4] << 24;
-            xr = (uint) xr | ((uint)encr[5] << 16);
-            xr = (uint) xr | ((uint)encr[6] << 8);
-            xr = (uint) xr | encr[7];
+            xr = xr | ((uint)encr[5] << 16);
+            xr = xr | ((uint)encr[6] << 8);
+            xr = xr | encr[7];
 
             Decipher(ref xl, ref xr);
             //the first 4 bytes contains the original len of the array
@@ -392,14 +390,14 @@ namespace BlowfishLibrary
             while ( i<(arrLen/8))
             {
                 xl = (uint) encr[i*8] << 24;
-                xl = (uint) xl | ((uint)encr[i*8+1] << 16);
-                xl = (uint) xl | ((uint)encr[i*8+2] << 8);
-                xl = (uint) xl | encr[i*8+3];
+                xl = xl | ((uint)encr[i*8+1] << 16);
+                xl = xl | ((uint)encr[i*8+2] << 8);
+                xl = xl | encr[i*8+3];
 
                 xr = (uint)encr[i*8+4] << 24;
-                xr = (uint) xr | ((uint)encr[i*8+5] << 16);
-                xr = (uint) xr | ((uint)encr[i*8+6] << 8);
-                xr = (uint) xr | encr[i*8+7];
+                xr = xr | ((uint)encr[i*8+5] << 16);
+                xr = xr | ((uint)encr[i*8+6] << 8);
+                xr = xr | encr[i*8+7];
 
                 Decipher(ref xl, ref xr);
 
@@ -419,7 +417,6 @@ namespace BlowfishLibrary
             byte chLow = 0;
             byte chHigh = 0;
 
-            str = null;
             str = "";
 
             i=0;
@@ -476,14 +473,14 @@ namespace BlowfishLibrary
             ** First 4 bytes contains the length of the array
             ***********************************************/
             xl = (uint)encr[0] << 24;
-            xl = (uint) xl | ((uint)encr[1] << 16);
-            xl = (uint) xl | ((uint)encr[2] << 8);
-            xl = (uint) xl | encr[3];
+            xl = xl | ((uint)encr[1] << 16);
+            xl = xl | ((uint)encr[2] << 8);
+            xl = xl | encr[3];
 
             xr = (uint)encr[4] << 24;
-            xr = (uint) xr | ((uint)encr[5] << 16);
-            xr = (uint) xr | ((uint)encr[6] << 8);
-            xr = (uint) xr | encr[7];
+            xr = xr | ((uint)encr[5] << 16);
+            xr = xr | ((uint)encr[6] << 8);
+            xr = xr | encr[7];
 
             Decipher(ref xl, ref xr);
 
@@ -503,14 +500,14 @@ namespace BlowfishLibrary
             while ( i<(arrLen/8))
             {
                 xl = (uint) encr[i*8] << 24;
-                xl = (uint) xl | ((uint)encr[i*8+1] << 16);
-                xl = (uint) xl | ((uint)encr[i*8+2] << 8);
-                xl = (uint) xl | encr[i*8+3];
+                xl = xl | ((uint)encr[i*8+1] << 16);
+                xl = xl | ((uint)encr[i*8+2] << 8);
+                xl = xl | encr[i*8+3];
 
                 xr = (uint)encr[i*8+4] << 24;
-                xr = (uint) xr | ((uint)encr[i*8+5] << 16);
-                xr = (uint) xr | ((uint)encr[i*8+6] << 8);
-                xr = (uint) xr | encr[i*8+7];
+                xr = xr | ((uint)encr[i*8+5] << 16);
+                xr = xr | ((uint)encr[i*8+6] << 8);
+                xr = xr | encr[i*8+7];
 
                 Decipher(ref xl, ref xr);
 
@@ -527,8 +524,7 @@ namespace BlowfishLibrary
 
             byte chLow = 0;
             byte chHigh = 0;
-            flat = null;
-            flat = new byte[(long)origStrBLen];
+            flat = new byte[origStrBLen];
 
             i=0;
             //move the data from the encr array to the flat array
