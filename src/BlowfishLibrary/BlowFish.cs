@@ -1259,8 +1259,6 @@ namespace BlowfishLibrary
             S[3, 127] = 3208408903;
         }
          //end
-        #endregion
-        #region Other bodies
 
         private void InitializeKey()
         {
