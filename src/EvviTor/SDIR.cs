@@ -240,14 +240,14 @@ namespace EvviTor{
 				
 				treeView1.Nodes.Add(rootNode);	
 
-			string[] s;
-			Array.Sort(s = Directory.GetDirectories(@"\"));
+			string[] folders;
+			Array.Sort(folders = Directory.GetDirectories(@"\"));
 			
-			foreach(string temp in s)
+			foreach(string folder in folders)
 				{
 				TreeNode startNode = new TreeNode();
 				// The entries come back as full paths, so only the last part is kept as the name.
-				startNode.Text = Path.GetFileName(temp);
+				startNode.Text = Path.GetFileName(folder);
 				startNode.ImageIndex = 2;
 				startNode.SelectedImageIndex = 3;
 				
@@ -275,13 +275,13 @@ namespace EvviTor{
 								path = @"\"+path;
 							}
 						}
-						string[] ss;
+						string[] files;
 						// In file mode this path is also what SelectedPath returns.
-						Array.Sort(ss = Directory.GetFiles(path));
+						Array.Sort(files = Directory.GetFiles(path));
 						filesList.Items.Clear();
-						foreach(string temp in ss)
+						foreach(string file in files)
 							{
-							filesList.Items.Add(Path.GetFileName(temp));
+							filesList.Items.Add(Path.GetFileName(file));
 							}
 					}
 				}
@@ -294,32 +294,32 @@ namespace EvviTor{
 		/// </summary>
 		private void checkForCheckedChildrenHandler(object sender, TreeViewEventArgs e)
 			{
-			string temp_text;
+			string nodePath;
 			TreeNode current_node = e.Node;
-			temp_text = current_node.Text;
+			nodePath = current_node.Text;
 			while(current_node.Parent != null)
 				{
 				current_node = current_node.Parent;
 				if (current_node.Text != @"\")
 					{
-					temp_text = current_node.Text+@"\"+temp_text;
+					nodePath = current_node.Text+@"\"+nodePath;
 					}
 				else {
-					temp_text = @"\"+temp_text;
+					nodePath = @"\"+nodePath;
 					break;
 				}
 				}
 			// The old children are cleared first so that reselecting a node does not add them
 			// twice.
 			e.Node.Nodes.Clear();
-			string[] temp;
-			Array.Sort(temp = Directory.GetDirectories(temp_text));
+			string[] folders;
+			Array.Sort(folders = Directory.GetDirectories(nodePath));
 
-			foreach(string temp1 in temp)
+			foreach(string folder in folders)
 				{
 				current_node = new TreeNode();
 				// Only the last part of the full path is kept, so "\My Documents\Temp" gives "Temp".
-				current_node.Text = Path.GetFileName(temp1);
+				current_node.Text = Path.GetFileName(folder);
 				current_node.ImageIndex = 2;
 				current_node.SelectedImageIndex = 3;
 				e.Node.Nodes.Add(current_node);
